@@ -347,8 +347,7 @@ namespace UnityEngine
     public class Collider2D : Behaviour
     {
         public bool isTrigger;
-        public Vector2 offset;
-        internal Vector2 Center { get { return transform.position + offset; } }
+        internal Vector2 Center { get { return transform.position; } }
         internal Vector2 Half { get { return ((BoxCollider2D)this).size * 0.5f; } }
 
         // How far two boxes overlap on each axis (negative: the gap), the first moved by shift.

@@ -8,7 +8,7 @@ public class EnemyA : MonoBehaviour
     public float XSpeed = -1.0f;
     public Rigidbody2D rigid;
 
-    void FixedUpdate()
+    protected void FixedUpdate()
     {
         rigid.velocity = new Vector2(XSpeed, rigid.velocity.y);
     }

@@ -1,18 +1,10 @@
 using UnityEngine;
 
-public class EnemyB : MonoBehaviour
+/// <summary>
+/// 乌龟：像EnemyA一样行走，被踩后缩进龟壳
+/// </summary>
+public class EnemyB : EnemyA
 {
-    /// <summary>
-    /// X轴速度，负数向左
-    /// </summary>
-    public float XSpeed = -1.0f;
-    public Rigidbody2D rigid;
-
-    void FixedUpdate()
-    {
-        rigid.velocity = new Vector2(XSpeed, rigid.velocity.y);
-    }
-
     /// <summary>
     /// 被踩到，缩进龟壳不动
     /// </summary>
