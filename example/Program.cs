@@ -45,7 +45,7 @@ void Print()
 {
     RioGamePanel panel = ui.rioGamePanel;
     string finish = panel.finishPanel.gameObject.activeSelf ? panel.finishPanel.Find("Panel/Txt").GetComponent<Text>().text.Replace("\n", "") : "";
-    Console.WriteLine("> 玩家 " + game.player.transform.position + " 「" + game.player.palyerMng.textMesh.text + "」 生命 " + game.LifeNum + " 金币 " + game.Coin
+    Console.WriteLine("> 玩家 " + game.player.transform.position + " 「" + game.player.playerMng.textMesh.text + "」 生命 " + game.LifeNum + " 金币 " + game.Coin
         + " | HUD 生命 " + panel.lifeTxt.text + " 计时 " + (panel.timerTxt.gameObject.activeSelf ? panel.timerTxt.text : "-")
         + " " + panel.playPanel.Find("CoinTxt").GetComponent<Text>().text + " 进度 " + panel.playPanel.Find("SliderImg").GetComponent<RectTransform>().sizeDelta.x
         + (finish != "" ? " | 结算 " + finish : ""));

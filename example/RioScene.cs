@@ -21,8 +21,8 @@ public static class RioScene
         game.player = player.GetComponent<Player>();
         game.player.rigid = player.GetComponent<Rigidbody2D>();
         game.player.playerRenderer = player.GetComponent<SpriteRenderer>();
-        game.player.palyerMng = player.GetComponent<PlayerMng>();
-        game.player.palyerMng.textMesh = Add("Words", player.transform, new Vector3(0, 1), typeof(TextMesh)).GetComponent<TextMesh>();
+        game.player.playerMng = player.GetComponent<PlayerMng>();
+        game.player.playerMng.textMesh = Add("Words", player.transform, new Vector3(0, 1), typeof(TextMesh)).GetComponent<TextMesh>();
 
         GameObject canvas = Ui("Canvas", null, typeof(Canvas), typeof(CatRioUIManager));
         game.canvas = canvas.GetComponent<Canvas>();

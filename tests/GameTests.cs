@@ -122,7 +122,7 @@ public class GameTests
         Assert.True(Player.isDead);
         Assert.Equal(14, game.LifeNum);
         Assert.Equal(1, RioGamePanel.usedLifeNum);
-        Assert.Contains(player.palyerMng.textMesh.text, game.TauntWords);
+        Assert.Contains(player.playerMng.textMesh.text, game.TauntWords);
         Host.Run(60);
         Assert.True(old == null);
         Assert.False(Player.isDead);
@@ -353,7 +353,7 @@ public class GameTests
         Assert.Equal(0.03f, block.transform.position.y, 3);
         Touch(flower);
         Assert.True(Player.isDead && flower == null);
-        Assert.Equal("啊！好烫啊！", player.palyerMng.textMesh.text);
+        Assert.Equal("啊！好烫啊！", player.playerMng.textMesh.text);
     }
 
     [Fact]

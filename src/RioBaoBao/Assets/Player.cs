@@ -15,7 +15,7 @@ public class Player : MonoBehaviour
 
     public Rigidbody2D rigid;
     public SpriteRenderer playerRenderer;
-    public PlayerMng palyerMng;
+    public PlayerMng playerMng;
 
     /// <summary>
     /// 移动速度
@@ -162,7 +162,7 @@ public class Player : MonoBehaviour
         isControl = false;
         GameController.Instance.LifeNum--;
         RioGamePanel.usedLifeNum++;
-        palyerMng.DisplayTextMesh(GameController.Instance.GetTauntWords());
+        playerMng.DisplayTextMesh(GameController.Instance.GetTauntWords());
         GameController.Instance.NativeShock(0.5f);
         if (isCollision)
         {

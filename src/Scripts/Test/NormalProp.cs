@@ -94,7 +94,7 @@ public class NormalProp : MonoBehaviour
                 case PropType.花:
                     isGet = true;
                     GameController.Instance.player.PlayerDead();
-                    GameController.Instance.player.palyerMng.DisplayTextMesh("啊！好烫啊！");
+                    GameController.Instance.player.playerMng.DisplayTextMesh("啊！好烫啊！");
                     Destroy(this.gameObject);
                     break;
                 case PropType.P图标:
