@@ -341,7 +341,7 @@ public class GameController : MonoBehaviour
     /// <summary>
     /// 玩家碰撞死亡
     /// </summary>
-    public void PlayerCollisonDead()
+    public void PlayerCollisionDead()
     {
         player.isCollision = true;
         player.PlayerDead();

@@ -131,7 +131,7 @@ public class Player : MonoBehaviour
         }
         else
         {
-            GameController.Instance.PlayerCollisonDead();
+            GameController.Instance.PlayerCollisionDead();
         }
     }
 
